@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class BaseItem : MonoBehaviour
+{
+	public abstract void setData(object data);
+}
