@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Pass-through cell: a bullet entering it sends a new bullet flying to the cannon (+1 bullet), and
+/// the cell is removed.
+/// </summary>
+public class CellNewBullet : Cell
+{
+    // The prefab with the NewBullet script.
+    public GameObject NewBulletPrefab;
+
+    private bool shooted = false;
+
+    public void Init(int lRow, int lCol)
+    {
+        Row = lRow;
+        Col = lCol;
+        // Pooled objects are reused, so the flag is cleared on every Init.
+        shooted = false;
+    }
+
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+        OnCollideWithBullet();
+    }
+
+    protected override void OnCollideWithBullet()
+    {
+        // Several bullets may enter before the cell is recycled.
+        if (shooted)
+        {
+            return;
+        }
+        shooted = true;
+        AudioManager.Instance.PlayBulletAdd();
+        GameObject go = ObjectPool.Instance.Spwan(NewBulletPrefab, transform.position, Quaternion.identity);
+        go.GetComponent<NewBullet>().MoveToCannon();
+        CellsManager.Instance.destroyCell(this);
+    }
+
+    public override void OnNextLevel()
+    {
+        // Row 8 is the last row: the cell is removed instead of moving down.
+        if (Row >= 8)
+        {
+            CellsManager.Instance.destroyCell(this);
+        }
+        else
+        {
+            movingToNextRow = true;
+            Row++;
+        }
+    }
+
+    public static void generateNewCell(GameObject prefab, List<List<Cell>> cells)
+    {
+        List<int> indexs = CellsManager.GetEmptyCellIndexsForRow(cells[0]);
+        if (indexs.Count > 0 && RandomChance(Configration.GenerateChanceNewBullet))
+        {
+            int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
+            GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
+            CellNewBullet newCell = go.GetComponent<CellNewBullet>();
+            newCell.Init(0, index);
+            cells[0][index] = newCell;
+        }
+    }
+}
