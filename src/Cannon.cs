@@ -222,6 +222,7 @@ public class Cannon : MonoBehaviour
 		RefreshUI ();
 		if (bulletCount == 0) {
 			GameManager.Instance.GameOver ();
+			return;
 		}
 		checkFinishThisRound ();
 	}

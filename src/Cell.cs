@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,21 @@ public abstract class Cell : MonoBehaviour
     public int Col { get; set; }
 
     protected bool movingToNextRow;
+
+    /// <summary>
+    /// Set by the first bullet that enters a pass-through cell; several may enter before it is recycled.
+    /// </summary>
+    protected bool shooted;
+
+    /// <summary>
+    /// A pass-through cell at its place; pooled objects are reused, so the flag is cleared here.
+    /// </summary>
+    public void Init(int lRow, int lCol)
+    {
+        Row = lRow;
+        Col = lCol;
+        shooted = false;
+    }
 
     protected virtual void Update()
     {
@@ -31,6 +47,39 @@ public abstract class Cell : MonoBehaviour
     public abstract void OnNextLevel();
 
     protected abstract void OnCollideWithBullet();
+
+    /// <summary>
+    /// The pass-through cells' next level, as CellSuperLaser's: row 8 is the last row, so the cell is
+    /// removed there instead of moving down.
+    /// </summary>
+    protected void MoveDownOrRemove()
+    {
+        if (Row >= 8)
+        {
+            CellsManager.Instance.destroyCell(this);
+        }
+        else
+        {
+            movingToNextRow = true;
+            Row++;
+        }
+    }
+
+    /// <summary>
+    /// With the chance, one cell of the prefab in a random empty column of row 0.
+    /// </summary>
+    protected static void SpawnInFirstRow(GameObject prefab, List<List<Cell>> cells, float chance)
+    {
+        List<int> indexs = CellsManager.GetEmptyCellIndexsForRow(cells[0]);
+        if (indexs.Count > 0 && RandomChance(chance))
+        {
+            int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
+            GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
+            Cell newCell = go.GetComponent<Cell>();
+            newCell.Init(0, index);
+            cells[0][index] = newCell;
+        }
+    }
 
     /// <summary>
     /// The generators' rule: a chance c is 1 in (int)(1 / c); zero never happens.

@@ -48,16 +48,7 @@ public class CellBlackHole : Cell
 
     public override void OnNextLevel()
     {
-        // Row 8 is the last row: the hole is removed instead of moving down.
-        if (Row >= 8)
-        {
-            CellsManager.Instance.destroyCell(this);
-        }
-        else
-        {
-            movingToNextRow = true;
-            Row++;
-        }
+        MoveDownOrRemove();
     }
 
     /// <summary>
