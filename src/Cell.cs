@@ -15,7 +15,7 @@ public abstract class Cell : MonoBehaviour
     /// <summary>
     /// Set by the first bullet that enters a pass-through cell; several may enter before it is recycled.
     /// </summary>
-    protected bool shooted;
+    private bool shooted;
 
     /// <summary>
     /// A pass-through cell at its place; pooled objects are reused, so the flag is cleared here.
@@ -47,6 +47,19 @@ public abstract class Cell : MonoBehaviour
     public abstract void OnNextLevel();
 
     protected abstract void OnCollideWithBullet();
+
+    /// <summary>
+    /// The pass-through cells (new bullet, coin, boom): only the first bullet that enters counts.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+        if (shooted)
+        {
+            return;
+        }
+        shooted = true;
+        OnCollideWithBullet();
+    }
 
     /// <summary>
     /// The pass-through cells' next level, as CellSuperLaser's: row 8 is the last row, so the cell is

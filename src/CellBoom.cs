@@ -7,18 +7,8 @@ using UnityEngine;
 /// </summary>
 public class CellBoom : Cell
 {
-    void OnTriggerEnter2D(Collider2D coll)
-    {
-        OnCollideWithBullet();
-    }
-
     protected override void OnCollideWithBullet()
     {
-        if (shooted)
-        {
-            return;
-        }
-        shooted = true;
         var cells = CellsManager.Instance.GetCells();
         for (int row = Row - 1; row <= Row + 1; row++)
         {

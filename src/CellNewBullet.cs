@@ -10,18 +10,8 @@ public class CellNewBullet : Cell
     // The prefab with the NewBullet script.
     public GameObject NewBulletPrefab;
 
-    void OnTriggerEnter2D(Collider2D coll)
-    {
-        OnCollideWithBullet();
-    }
-
     protected override void OnCollideWithBullet()
     {
-        if (shooted)
-        {
-            return;
-        }
-        shooted = true;
         AudioManager.Instance.PlayBulletAdd();
         GameObject go = ObjectPool.Instance.Spwan(NewBulletPrefab, transform.position, Quaternion.identity);
         go.GetComponent<NewBullet>().MoveToCannon();

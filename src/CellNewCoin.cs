@@ -6,18 +6,8 @@ using UnityEngine;
 /// </summary>
 public class CellNewCoin : Cell
 {
-    void OnTriggerEnter2D(Collider2D coll)
-    {
-        OnCollideWithBullet();
-    }
-
     protected override void OnCollideWithBullet()
     {
-        if (shooted)
-        {
-            return;
-        }
-        shooted = true;
         GameManager.Instance.IncreaseCoin();
         AudioManager.Instance.PlayCoin();
         CellsManager.Instance.destroyCell(this);
