@@ -111,17 +111,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() where T : class
-        {
-            T own = components.OfType<T>().FirstOrDefault();
-            if (own != null) return own;
-            foreach (Transform child in transform.children)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return null;
-        }
 
         /// <summary>The first object active in hierarchy with that name; a name with '/' is a path.</summary>
         public static GameObject Find(string name)
@@ -196,7 +185,6 @@ namespace UnityEngine
             }
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { Quaternion q = localRotation; q.eulerAngles = value; localRotation = q; } }
         public Vector3 up
         {
             get { return localRotation * Vector3.up; }
@@ -222,7 +210,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -237,7 +224,7 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin, anchorMax = Vector2.one;
+        public Vector2 anchorMin;
         /// <summary>Screen pixels; set by the host for the on-screen controls that a touch may hit.</summary>
         public Rect rect { get; set; }
     }

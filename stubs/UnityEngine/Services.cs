@@ -23,18 +23,16 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static int frameCount { get; private set; }
         internal static void BeginFrame()
         {
             frameCount++;
-            unscaledTime += 1f / 60;
             deltaTime = timeScale / 60;
             time += deltaTime;
         }
-        internal static void Reset() { timeScale = 1; deltaTime = time = unscaledTime = fixedTime = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1; deltaTime = time = fixedTime = 0; frameCount = 0; }
     }
 
     public static class Input
@@ -83,12 +81,6 @@ namespace UnityEngine
             return new Vector3(c.x + (p.x / Screen.width * 2 - 1) * orthographicSize * aspect,
                 c.y + (p.y / Screen.height * 2 - 1) * orthographicSize, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(((p.x - c.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width,
-                ((p.y - c.y) / orthographicSize + 1) / 2 * Screen.height, p.z - c.z);
-        }
     }
 
     public static class Application
@@ -135,7 +127,6 @@ namespace UnityEngine
             log.WriteLine(kind + message);
         }
         public static void Log(object message) { Write("", message); }
-        public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
         public static void LogException(Exception e) { Write("exception: ", e); }
     }
@@ -270,11 +261,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name { get; internal set; } }
     public static class SceneManager
     {
         /// <summary>Takes effect at the end of the frame, as in Unity.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.sceneName }; }
     }
 }

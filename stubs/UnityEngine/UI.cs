@@ -27,8 +27,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> runtime = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
-        public void RemoveAllListeners() { runtime.Clear(); }
         /// <summary>For the host: what the inspector's On Click list holds.</summary>
         public void AddPersistentListener(Object target, string method) { persistent.Add((target, method)); }
 
