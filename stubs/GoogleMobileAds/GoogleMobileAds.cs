@@ -46,6 +46,8 @@ namespace GoogleMobileAds.Api
 			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
 		}
 
+		public bool IsLoaded() { return loaded; }
+
 		protected void Opening() { OnAdOpening?.Invoke(this, EventArgs.Empty); }
 		protected void Closed() { OnAdClosed?.Invoke(this, EventArgs.Empty); }
 	}
@@ -83,8 +85,6 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request) { Load(id); }
 
-		public bool IsLoaded() { return loaded; }
-
 		public void Show()
 		{
 			if (!loaded) return;
@@ -104,8 +104,6 @@ namespace GoogleMobileAds.Api
 		RewardBasedVideoAd() { }
 
 		public void LoadAd(AdRequest request, string adUnitId) { Load(adUnitId); }
-
-		public bool IsLoaded() { return loaded; }
 
 		public void Show()
 		{
