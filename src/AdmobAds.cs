@@ -170,6 +170,7 @@ public class AdmobAds : BaseAdsPlugin {
 		}
 	}
 	public void HandleInterstitialClosed(object sender, EventArgs args) {
+		interstitial = null;
 		this.loadInterstitial ();
 		if (onInterstitialEvent != null) {
 			onInterstitialEvent (0,"onADClosed");

@@ -52,6 +52,7 @@ public class ConfigrationRemote : MonoBehaviour
 
     private void handleRemoteUpdate()
     {
+        RemoteSettings.Updated -= handleRemoteUpdate;
         Config config = null;
 
         string gameConfig = RemoteSettings.GetString("game_config", string.Empty);

@@ -13,7 +13,7 @@ public abstract class EventBase
     public void Publish()
     {
         if (_actions == null) return;
-        foreach (var temp in _actions)
+        foreach (var temp in _actions.ToArray())
         {
             temp();
         }
@@ -57,7 +57,7 @@ public abstract class EventBaseArg<T> : EventBase
     public void Publish(T payload)
     {
         if (_actions == null) return;
-        foreach (var temp in _actions)
+        foreach (var temp in _actions.ToArray())
         {
             temp(payload);
         }

@@ -150,7 +150,7 @@ public class MutiLanguage
 		XmlReaderSettings settings = new XmlReaderSettings ();
 		settings.IgnoreComments = true;//忽略文档里面的注释  
 		string xmlText = Resources.Load<TextAsset> (xmlPath).text;
-		_xmlDocument.LoadXml (xmlText);
+		_xmlDocument.Load (XmlReader.Create (new System.IO.StringReader (xmlText), settings));
 		XmlNodeList xnlist = _xmlDocument.SelectSingleNode ("resources").ChildNodes;
 
 		Dictionary<string, string> dic = new Dictionary<string, string> ();

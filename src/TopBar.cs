@@ -31,6 +31,7 @@ public class TopBar : MonoBehaviour
 	void OnEnable ()
 	{
 		Debug.Log ("OnEnable");
+		ShareUtils.removeListener (UpdateCoins);
 		ShareUtils.addListener (UpdateCoins);
 	}
 

@@ -141,6 +141,9 @@ public class Jobs
 			Assert.Null(G.Val(G.Run("tap btn_setting_back", "show"), "tv_setting_title"));
 			Assert.Equal("Paramètres French setting_France", G.Vals(G.Run("tap btn_setting", "show"), page));
 			Assert.Null(G.Val(G.Run("key escape", "show"), "tv_setting_title"));
+			Host.RegisterResource("MutiLanguage/res/Commented/strings", new TextAsset("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<resources>\n\t<!-- top bar -->\n\t<string name=\"best\">Best</string>\n</resources>"));
+			MutiLanguage.getInstance().setLanguage("Commented");
+			Assert.Equal("Best", MutiLanguage.getInstance().GetValue("best"));
 		}
 		finally { MutiLanguage.getInstance().setLanguage("English"); }
 	}
@@ -349,7 +352,7 @@ public class Jobs
 		Assert.Equal(". . . . . . .|9 . . . . . .|. . C . . . 9", string.Join("|", G.Rows(o).Split('|').Take(3)));
 		Assert.Matches("^[ .|]*$", string.Join("|", G.Rows(o).Split('|').Skip(3)));
 		G.Game(3, 1, "B7,6,9");
-		G.Shoot();
+		Assert.Contains("ad: interstitial", G.Shoot());
 		Assert.Equal("1", G.Val(G.Run("tap btn_restart", "wait 1", "show"), "tv_round"));
 		G.Game(3, 1, "B7,6,9");
 		G.Shoot();

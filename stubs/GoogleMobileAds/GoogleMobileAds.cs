@@ -1,5 +1,5 @@
 // Plain stand-in for the Google Mobile Ads Unity plugin: loads and shows nothing real, prints what the user would see.
-// Loads complete at once; an ad unit id that is blank fails to load.
+// Loads complete at once; an ad unit id that is blank fails to load, and so does a shown interstitial.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -39,11 +39,12 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		protected bool loaded;
 
-		protected void Load(string adUnitId)
+		protected void Load(string adUnitId, string error = null)
 		{
-			loaded = !string.IsNullOrWhiteSpace(adUnitId);
+			error = error ?? (string.IsNullOrWhiteSpace(adUnitId) ? "Invalid ad unit id" : null);
+			loaded = error == null;
 			if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
+			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
 		}
 
 		public bool IsLoaded() { return loaded; }
@@ -77,17 +78,20 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
+	/// <summary>One use only, as the plugin's: once shown, it loads no other ad; a new one is made for that.</summary>
 	public class InterstitialAd : AdBase
 	{
 		readonly string id;
+		bool used;
 
 		public InterstitialAd(string adUnitId) { id = adUnitId; }
 
-		public void LoadAd(AdRequest request) { Load(id); }
+		public void LoadAd(AdRequest request) { Load(id, used ? "An interstitial that was shown loads no other ad" : null); }
 
 		public void Show()
 		{
 			if (!loaded) return;
+			used = true;
 			loaded = false;
 			Console.WriteLine("ad: interstitial");
 			Opening();

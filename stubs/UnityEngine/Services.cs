@@ -155,7 +155,11 @@ namespace UnityEngine
         public static void DeleteAll() { store = new Store(); Save(); }
     }
 
-    public class TextAsset : Object { public string text { get; internal set; } }
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+    }
     public class Font : Object { }
     public class AudioClip : Object { }
     public class Texture : Object { internal string file; }
@@ -197,7 +201,7 @@ namespace UnityEngine
             else if (type == typeof(Sprite) || (type == typeof(Object) && image)) result = image ? new Sprite { texture = new Texture2D { file = file, name = stem } } : null;
             else if (type == typeof(AudioClip) || (type == typeof(Object) && (ext == ".wav" || ext == ".ogg" || ext == ".mp3"))) result = new AudioClip();
             else if (type == typeof(Font) || (type == typeof(Object) && (ext == ".ttf" || ext == ".otf"))) result = new Font();
-            else if (type == typeof(TextAsset) || type == typeof(Object)) result = new TextAsset { text = File.ReadAllText(file) };
+            else if (type == typeof(TextAsset) || type == typeof(Object)) result = new TextAsset(File.ReadAllText(file));
             else result = null;
             if (result != null) result.name = stem;
             return loaded[(path, type)] = result;
