@@ -23,7 +23,6 @@ public class BaseBtnControl : MonoBehaviour {
         GameObject btn =  GameObject.Find(name);
         if (btn != null)
         {
-            Sprite sprite = Resources.Load<Sprite>(pic);
             btn.GetComponent<Image>().sprite= Resources.Load<Sprite>(pic);
         }
     }

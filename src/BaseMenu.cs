@@ -15,7 +15,7 @@ public abstract class BaseMenu
 	protected void init(GameObject parent, string src)
 	{
 		this.gameObject = (Resources.Load(src) as GameObject);
-		this.gameObject = (GameObject.Instantiate(this.gameObject) as GameObject);
+		this.gameObject = GameObject.Instantiate(this.gameObject);
 		this.gameObject.GetComponent<Canvas>().worldCamera = Camera.main;
 		this.gameObject.GetComponent<Canvas>().sortingLayerName = "Forground";
 		this.gameObject.GetComponent<Canvas>().sortingOrder = 12;

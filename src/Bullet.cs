@@ -85,7 +85,7 @@ public class Bullet : MonoBehaviour
 
 	public bool IsLastCollisdeWithEdge ()
 	{
-		return true && !LastEdgeCollisionPos.Equals (Vector3.zero);
+		return !LastEdgeCollisionPos.Equals (Vector3.zero);
 	}
 
 	public void clearLastCollisdeWithEdge ()

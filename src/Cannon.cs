@@ -115,9 +115,9 @@ public class Cannon : MonoBehaviour
 
 		if (touchUtil.IsFingerMoving ()) {
 			resetRotation = false;
-			Vector3 shootDirection = (Vector3)(touchUtil.GetStartFingerPos () - touchUtil.GetNowFingerPos ()).normalized;
+			Vector3 shootDirection = (touchUtil.GetStartFingerPos () - touchUtil.GetNowFingerPos ()).normalized;
 			float angle = Vector3.Angle (Vector3.right, shootDirection);
-			angle = Vector3.Cross ((Vector3)Vector2.right, shootDirection).z < 0? -angle : angle;
+			angle = Vector3.Cross (Vector2.right, shootDirection).z < 0? -angle : angle;
 
 			float minDistance = 4 * GameInfo.Instance.getScreenEdgeInWorld ().x / 3;
 			float _distance = minDistance + (touchUtil.GetStartFingerPos ().y - touchUtil.GetNowFingerPos ().y) * 4;
@@ -133,7 +133,7 @@ public class Cannon : MonoBehaviour
 				return;
 			}
 
-			shootLineEndPos = (Vector2)(shootPos + (shootDirection * _distance)); 
+			shootLineEndPos = shootPos + (shootDirection * _distance); 
 			startDrawShootLine = true;
 			DrawShootLine ();
 		} else {

@@ -90,14 +90,13 @@ public class CellSuperLaser : Cell
         {
             rotation.eulerAngles = new Vector3(0, 0, 90);
         }
-        GameObject go = ObjectPool.Instance.Spwan(particle, transform.position, rotation);
+        ObjectPool.Instance.Spwan(particle, transform.position, rotation);
         if (isHorizontal == true)
         {
             // 7 and 9 mirror Configration.CellCol and CellRow. Only CellBlock cells lose blood;
             // other cell types in the line are left alone.
             for (int i = 0; i < 7; ++i)
             {
-                Cell cell = cells[Row][i];
                 if (cells[Row][i] != null)
                 {
                     if (cells[Row][i] is CellBlock)
@@ -137,7 +136,7 @@ public class CellSuperLaser : Cell
             if (Configration.GenerateChanceSuperLaser != 0 && UnityEngine.Random.Range(1, (int)(1 / Configration.GenerateChanceSuperLaser) + 1) == 1)
             {
                 int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
-                GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity) as GameObject;
+                GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
                 CellSuperLaser newCell = go.GetComponent<CellSuperLaser>();
                 // Range(1, 3) yields 1 or 2, so horizontal and vertical are equally likely.
                 newCell.Init(0, index, (UnityEngine.Random.Range(1, 3)) == 1);

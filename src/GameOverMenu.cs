@@ -24,7 +24,7 @@ public class GameOverMenu : BaseMenu
 	{
 		if (this.gameObject == null)
 		{
-			this.shop = (Resources.Load<GameObject>("Prefabs/Shop") as GameObject);
+			this.shop = Resources.Load<GameObject>("Prefabs/Shop");
 			base.init(parent, "Prefabs/GameOverMenu");
 			this.btnReStart = GameObject.Find("btn_restart");
 			this.btnBuy = GameObject.Find("btn_buy");
@@ -73,7 +73,7 @@ public class GameOverMenu : BaseMenu
 					Umeng.Analytics.Event("32");
 					if (this.shopInstance == null)
 					{
-						this.shopInstance = (GameObject.Instantiate(this.shop) as GameObject);
+						this.shopInstance = GameObject.Instantiate(this.shop);
 						this.shopInstance.GetComponent<Canvas>().worldCamera = Camera.main;
 						this.shopInstance.GetComponent<Canvas>().sortingLayerName = "Forground";
 						this.shopInstance.GetComponent<Canvas>().sortingOrder = 13;
@@ -104,6 +104,6 @@ public class GameOverMenu : BaseMenu
 	public void SetRound()
 	{
 		GameObject.Find("tv_score").GetComponent<Text>().text = GameManager.Instance.CurrentRound + string.Empty;
-		GameObject.Find("tv_best_score").GetComponent<Text>().text = ShareUtils.getBestRound().ToString() + string.Empty;
+		GameObject.Find("tv_best_score").GetComponent<Text>().text = ShareUtils.getBestRound().ToString();
 	}
 }

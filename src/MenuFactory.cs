@@ -3,16 +3,15 @@ public class MenuFactory
 	public static BaseMenu getMenu(string menu)
 	{
 		BaseMenu result = null;
-		string text = menu;
-		if (text != null)
+		if (menu != null)
 		{
-			if (!(text == "Home"))
+			if (!(menu == "Home"))
 			{
-				if (!(text == "GamePause"))
+				if (!(menu == "GamePause"))
 				{
-					if (!(text == "GameOver"))
+					if (!(menu == "GameOver"))
 					{
-						if (text == "Comment")
+						if (menu == "Comment")
 						{
 							result = new CommentMenu();
 						}

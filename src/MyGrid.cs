@@ -61,7 +61,7 @@ public class MyGrid : GridLayoutGroup
 
 	private GameObject CreateChild(int index)
 	{
-		GameObject gameObject = GameObject.Instantiate(this.itemPrefab) as GameObject;
+		GameObject gameObject = GameObject.Instantiate(this.itemPrefab);
 		gameObject.name = (index + 1).ToString();
 		gameObject.transform.parent = base.gameObject.transform;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -58,7 +58,7 @@ public class ObjectPool : MonoBehaviour
         }
         else
         {
-            obj = GameObject.Instantiate(prefab, position, rotation) as GameObject;
+            obj = GameObject.Instantiate(prefab, position, rotation);
         }
 
         return obj;

@@ -6,14 +6,12 @@ namespace ElteLin.UnitySocialPlay
 	{
 		internal static void Set(string key, bool newValue)
 		{
-			int newValue2 = (!newValue) ? 0 : 1;
-			PlayerPrefs.SetInt(key, newValue2);
+			PlayerPrefs.SetInt(key, (!newValue) ? 0 : 1);
 		}
 
 		internal static bool Get(string key, bool defaultValue = true)
 		{
-			int defaultValue2 = (!defaultValue) ? 0 : 1;
-			return PlayerPrefs.GetInt(key, defaultValue2) == 1;
+			return PlayerPrefs.GetInt(key, (!defaultValue) ? 0 : 1) == 1;
 		}
 	}
 }

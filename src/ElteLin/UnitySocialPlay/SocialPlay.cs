@@ -50,7 +50,7 @@ namespace ElteLin.UnitySocialPlay
 			GameObject socialPlayGameObject = new GameObject ("SocialPlay");
 			DontDestroyOnLoad (socialPlayGameObject);
 
-			instance = socialPlayGameObject.AddComponent<SocialPlay> () as SocialPlay;
+			instance = socialPlayGameObject.AddComponent<SocialPlay> ();
 		}
 
 		void Awake ()
