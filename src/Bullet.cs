@@ -31,7 +31,7 @@ public class Bullet : MonoBehaviour
 	void Update ()
 	{
 		if (movingToShootPos) {
-			float moveDistance = 7f * Time.deltaTime;
+			float moveDistance = Configration.BulletMoveToShootSpeed * Time.deltaTime;
 			//move bullet to shootpoint
 			this.gameObject.transform.position = Vector3.MoveTowards (this.gameObject.transform.position, shootPos, moveDistance);
 			if (this.gameObject.transform.position.Equals (shootPos)) {

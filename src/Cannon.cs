@@ -79,7 +79,7 @@ public class Cannon : MonoBehaviour
 	{
 		CheckUserShootAction ();
 		if (shootted && movingToShootPos) {
-			float moveDistance = 8f * Time.deltaTime;
+			float moveDistance = Configration.CannonToShootSpeed * Time.deltaTime;
 			//move cannon to shootpoint
 			this.gameObject.transform.position = Vector3.MoveTowards (this.gameObject.transform.position, shootPos, moveDistance);
 			if (this.gameObject.transform.position.Equals (shootPos)) {
@@ -91,7 +91,7 @@ public class Cannon : MonoBehaviour
 
 		if (resetRotation) {
 			if (!this.gameObject.transform.up.Equals (Vector3.up)) {
-				this.gameObject.transform.up = Vector3.Lerp (this.gameObject.transform.up, Vector3.up, Time.deltaTime * 4);
+				this.gameObject.transform.up = Vector3.Lerp (this.gameObject.transform.up, Vector3.up, Time.deltaTime * Configration.CannonRotateSpeed);
 			} else {
 				resetRotation = false;
 			}
@@ -129,7 +129,7 @@ public class Cannon : MonoBehaviour
 				setEffect (false);
 				return;
 			} 
-			if (angle < 8 || angle > 172) {
+			if (angle < Configration.CannonMinAngle || angle > 180 - Configration.CannonMinAngle) {
 				return;
 			}
 
@@ -174,7 +174,7 @@ public class Cannon : MonoBehaviour
 				firstBullet = ObjectPool.Instance.Spwan (BulletPref, shootPos, Quaternion.identity);
 			}
 			Vector2 direction = (endPos - (Vector2)shootPos).normalized;
-			Vector2 _velocity = direction * 18;
+			Vector2 _velocity = direction * Configration.BulletSpeed;
 			firstBullet.GetComponent<Bullet> ().Shoot (_velocity);
 			GameManager.Instance.showSpeedUp ();
 			Shoot (_velocity, shootPos);
@@ -193,7 +193,7 @@ public class Cannon : MonoBehaviour
 			StartCoroutine (DelayToInvoke.DelayFixedupdateInvokeDo (delegate {
 				ObjectPool.Instance.Spwan (BulletPref, shootPos, Quaternion.identity).GetComponent<Bullet> ().Shoot (velocity);
 				Shoot (velocity, shootPos);
-			}, 6));
+			}, Configration.BulletShootDeta));
 		} else {
 			shootting = false;
 			resetRotation = true;

@@ -93,9 +93,8 @@ public class CellSuperLaser : Cell
         ObjectPool.Instance.Spwan(particle, transform.position, rotation);
         if (isHorizontal == true)
         {
-            // 7 and 9 mirror Configration.CellCol and CellRow. Only CellBlock cells lose blood;
-            // other cell types in the line are left alone.
-            for (int i = 0; i < 7; ++i)
+            // Only CellBlock cells lose blood; other cell types in the line are left alone.
+            for (int i = 0; i < Configration.CellCol; ++i)
             {
                 if (cells[Row][i] != null)
                 {
@@ -108,7 +107,7 @@ public class CellSuperLaser : Cell
         }
         else
         {
-            for (int i = 0; i < 9; ++i)
+            for (int i = 0; i < Configration.CellRow; ++i)
             {
                 var cell = cells[i][Col];
                 if (cell != null)

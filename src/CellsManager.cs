@@ -68,20 +68,20 @@ public class CellsManager
 		prefabCellWormHole.transform.localScale = cellScale;
 
 		cellsPosition = new List<List<Vector3>>();
-		for (int row = 0; row < 9; row++) {
+		for (int row = 0; row < Configration.CellRow; row++) {
 			List<Vector3> rowList = new List<Vector3> ();
 			cellsPosition.Add (rowList);
-			for (int col = 0; col < 7; col++) {
-				Vector3 position = new Vector3(marginX + (col + 1) * 0.1f + col * width + width / 2 - screenEdgeInWorld.x, screenEdgeInWorld.y - (marginTopArea + (row + 1) * 0.1f + row * width + width / 2), 0);
+			for (int col = 0; col < Configration.CellCol; col++) {
+				Vector3 position = new Vector3(marginX + (col + 1) * Configration.CellMargin + col * width + width / 2 - screenEdgeInWorld.x, screenEdgeInWorld.y - (marginTopArea + (row + 1) * Configration.CellMargin + row * width + width / 2), 0);
 				rowList.Add (position);
 			}
 		}
 
 		cells = new List<List<Cell>>();
-		for (int row = 0; row < 9; row++) {
+		for (int row = 0; row < Configration.CellRow; row++) {
 			List<Cell> rowCells = new List<Cell> ();
 			cells.Add (rowCells);
-			for (int col = 0; col < 7; col++) {
+			for (int col = 0; col < Configration.CellCol; col++) {
 				rowCells.Add (null);
 			}
 		}
@@ -116,7 +116,7 @@ public class CellsManager
 	public float GetCellMoveTime()
 	{
 		//每帧移动时间 = 格子高度/速度
-		float timeOfEveryframe = (cellsPosition [0] [0].y - cellsPosition [1] [0].y) / 2;
+		float timeOfEveryframe = (cellsPosition [0] [0].y - cellsPosition [1] [0].y) / Configration.CellMoveSpeed;
 
 		return timeOfEveryframe;
 	}
@@ -140,7 +140,7 @@ public class CellsManager
 
 	private bool CheckGameOver()
 	{
-		for (int col = 0; col < 7; col++) {
+		for (int col = 0; col < Configration.CellCol; col++) {
 			if (cells [7] [col] != null && cells [7] [col] is CellBlock) {
 				return true;
 			}
@@ -163,7 +163,7 @@ public class CellsManager
 			}
 		}
 
-		for (int col = 0; col < 7; col++) {
+		for (int col = 0; col < Configration.CellCol; col++) {
 			cells [0] [col] = null;
 		}
 	}
@@ -183,8 +183,8 @@ public class CellsManager
 	public static List<Vector2> GetAllEmptyCells(List<List<Cell>> cells)
 	{
 		List<Vector2> emptyCellIndexs = new List<Vector2> ();
-		for (int row = 0; row < 9; row++) {
-			for (int col = 0; col < 7; col++) {
+		for (int row = 0; row < Configration.CellRow; row++) {
+			for (int col = 0; col < Configration.CellCol; col++) {
 				if (cells [row] [col] == null) {
 					emptyCellIndexs.Add (new Vector2 (row, col));
 				}
@@ -197,9 +197,9 @@ public class CellsManager
 	public static List<List<Vector2>> GetAllEmptyCellsByRow(List<List<Cell>> cells)
 	{
 		List<List<Vector2>> emptyCellsByRow = new List<List<Vector2>> ();
-		for (int row = 0; row < 9; row++) {
+		for (int row = 0; row < Configration.CellRow; row++) {
 			List<Vector2> emptys = new List<Vector2>();
-			for (int col = 0; col < 7; col++) {
+			for (int col = 0; col < Configration.CellCol; col++) {
 				if (cells [row] [col] == null){
 					emptys.Add(new Vector2 (row, col));
 				}
@@ -232,8 +232,8 @@ public class CellsManager
 		List<CellInfoSuperLaser> superLasers = progress.SuperLaser;
 		List<CellInfo> wormHoles = progress.WormHoles;
 
-		for (int row = 0; row < 9; row++) {
-			for (int col = 0; col < 7; col++) {
+		for (int row = 0; row < Configration.CellRow; row++) {
+			for (int col = 0; col < Configration.CellCol; col++) {
 				Cell cell = cells [row] [col];
 				if(cell != null) {
 					if(cell is CellBlackHole) {
@@ -407,7 +407,7 @@ public class CellsManager
 		for (int i = blackHoles.Count - 1; i >= 0; i--) 
 		{
 			var blackHole = blackHoles [i];
-			if (blackHole.Row >= 3) {
+			if (blackHole.Row >= Configration.ContinueRow) {
 				blackHoles.Remove (blackHole);
 			}
 		}
@@ -415,7 +415,7 @@ public class CellsManager
 		for (int i = blocks.Count - 1; i >= 0; i--) 
 		{
 			var block = blocks [i];
-			if (block.Row >= 3) {
+			if (block.Row >= Configration.ContinueRow) {
 				blocks.Remove (block);
 			}
 		}
@@ -423,7 +423,7 @@ public class CellsManager
 		for (int i = booms.Count - 1; i >= 0; i--) 
 		{
 			var boom = booms [i];
-			if (boom.Row >= 3) {
+			if (boom.Row >= Configration.ContinueRow) {
 				booms.Remove (boom);
 			}
 		}
@@ -431,7 +431,7 @@ public class CellsManager
 		for (int i = newBullets.Count - 1; i >= 0; i--) 
 		{
 			var newBullet = newBullets [i];
-			if (newBullet.Row >= 3) {
+			if (newBullet.Row >= Configration.ContinueRow) {
 				newBullets.Remove (newBullet);
 			}
 		}
@@ -439,7 +439,7 @@ public class CellsManager
 		for (int i = newCoins.Count - 1; i >= 0; i--) 
 		{
 			var newCoin = newCoins [i];
-			if (newCoin.Row >= 3) {
+			if (newCoin.Row >= Configration.ContinueRow) {
 				newCoins.Remove (newCoin);
 			}
 		}
@@ -447,7 +447,7 @@ public class CellsManager
 		for (int i = superLaser.Count - 1; i >= 0; i--) 
 		{
 			var superLaserInfo = superLaser [i];
-			if (superLaserInfo.Row >= 3) {
+			if (superLaserInfo.Row >= Configration.ContinueRow) {
 				superLaser.Remove (superLaserInfo);
 			}
 		}
@@ -456,7 +456,7 @@ public class CellsManager
 			var wormHoleA = wormHoles[0];
 			var wormHoleB = wormHoles[1];
 
-			if(wormHoleA.Row >= 3 || wormHoleB.Row >= 3) {
+			if(wormHoleA.Row >= Configration.ContinueRow || wormHoleB.Row >= Configration.ContinueRow) {
 				wormHoles.Remove(wormHoleA);
 				wormHoles.Remove(wormHoleB);
 			}
@@ -479,7 +479,7 @@ public class CellsManager
 	{
 		Vector3 screenEdgeInWorld = GameInfo.Instance.getScreenEdgeInWorld();
 
-		float marginX = (2 * screenEdgeInWorld.x - 0.8f- 7 * GetBlockWidth())/2;
+		float marginX = (2 * screenEdgeInWorld.x - 0.8f- Configration.CellCol * GetBlockWidth())/2;
 
 		return marginX;
 	}
@@ -509,9 +509,9 @@ public class CellsManager
 
 		//判断9行时是否需要更窄，否则为7进为准
 		if (widthBy7 / widthBy9 < 1.2857143f) {
-			return widthBy7 / 9;
+			return widthBy7 / Configration.CellRow;
 		} else {
-			return widthBy9 / 7;
+			return widthBy9 / Configration.CellCol;
 		}
 	}
 
@@ -526,23 +526,23 @@ public class CellsManager
 
 		Vector3 screenEdgeInWorld = GameInfo.Instance.getScreenEdgeInWorld();
 
-		float groundMargin = 2 * screenEdgeInWorld.y * 0.15f;
+		float groundMargin = 2 * screenEdgeInWorld.y * Configration.GroundYAuxMax;
 		float MarginBottomArea = 2 * screenEdgeInWorld.y - GetMarginTop () - groundMargin - 1;
 
 		float widthBy9 = 2 * screenEdgeInWorld.x - 0.8f;
 
 		//判断9行时是否需要更窄，否则为7进为准
 		if (MarginBottomArea / widthBy9 < 1.2857143f) {
-			groundMargin = 2 * screenEdgeInWorld.y * 0.12f;
+			groundMargin = 2 * screenEdgeInWorld.y * Configration.GroundYAuxMin;
 			MarginBottomArea = 2 * screenEdgeInWorld.y - GetMarginTop () - groundMargin - 1;
 
 			if (MarginBottomArea / widthBy9 < 1.2857143f) {
-				groundYAux = 0.15f;
+				groundYAux = Configration.GroundYAuxMax;
 			} else {
-				groundYAux = 0.12f;
+				groundYAux = Configration.GroundYAuxMin;
 			}
 		} else {
-			groundYAux = 0.15f;
+			groundYAux = Configration.GroundYAuxMax;
 		}
 
 		return groundYAux;

@@ -9,7 +9,7 @@ public class Configration
     public const float GroundYAuxMax = 0.15F;
     public const float GroundYAuxMin = 0.12F;
     /// <summary>
-    /// The grid is 9 rows by 7 columns, and CellSuperLaser's loops repeat these numbers.
+    /// The grid is 9 rows by 7 columns.
     /// </summary>
     public const int CellRow = 9;
     public const int CellCol = 7;

@@ -72,7 +72,7 @@ public class GameManager : BaseBehaviour
 			if(clickReward) {
 				clickReward = false;
 				setTimeScaleNoraml();
-				PlayerPrefs.SetInt(PREF_KEY_GAMEOVER, 0);
+				PlayerPrefs.SetInt(PREF_KEY_GAMEOVER, GAME_NOT_OVER);
 				CellsManager.Instance.ResetProgress();
 				SceneManager.LoadScene("scence1");
 			}
@@ -209,7 +209,7 @@ public class GameManager : BaseBehaviour
 
         menuGameOver.SetRound();
 
-		if (CurrentRound >= 20 && !showRated && !ShareUtils.isRated()) {
+		if (CurrentRound >= Configration.ShowRateLevel && !showRated && !ShareUtils.isRated()) {
 			commentMenu = (CommentMenu) MenuFactory.getMenu("Comment");
 			commentMenu.init(gameObject);
 			commentMenu.show();
@@ -271,7 +271,7 @@ public class GameManager : BaseBehaviour
 	public void speedup() {
 		AudioManager.Instance.PlayClick();
 		
-		Time.timeScale = 4;
+		Time.timeScale = Configration.SpeedUp;
 		
 		isSpeedUp = true;
 	}
@@ -284,7 +284,7 @@ public class GameManager : BaseBehaviour
 	
 	public void showSpeedUp()
 	{
-		Invoke("showSpeedUpReal", 4);
+		Invoke("showSpeedUpReal", Configration.SpeedUpShowTime);
 	}
 
 	private void dismissSpeedUp()

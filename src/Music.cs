@@ -31,11 +31,11 @@ public class Music : BaseBtnControl
 
         if (hasMusic)
         {
-            ShareUtils.setMusicState(0);
+            ShareUtils.setMusicState(ShareUtils.NO);
         }
         else
         {
-            ShareUtils.setMusicState(1);
+            ShareUtils.setMusicState(ShareUtils.YES);
         }
         Dictionary <string,string> map = new Dictionary<string, string>();
         map.Add("open", hasMusic ? "false" : "true");

@@ -16,7 +16,7 @@ public class NewBullet : MonoBehaviour
 	{
 		if (movingToShootPos) {
 
-			speed += 30 * Time.deltaTime;
+			speed += Configration.NewBulletAcceleration * Time.deltaTime;
 			float moveDistance = speed * Time.deltaTime;
 			//move NewBullet to shootpoint
 			this.gameObject.transform.position = Vector3.MoveTowards (this.gameObject.transform.position, Cannon.Instance.GetShinePos (), moveDistance);

@@ -50,7 +50,7 @@ public class ScreenEdge : MonoBehaviour
 			{
 				Debug.Log("连续边缘碰撞，添加偏移量");
 				Rigidbody2D component = coll.gameObject.GetComponent<Rigidbody2D>();
-				component.velocity = new Vector2(component.velocity.x, -0.8f).normalized * 18f;
+				component.velocity = new Vector2(component.velocity.x, Configration.BulletSpeedOffset).normalized * Configration.BulletSpeed;
 			}
 		}
 		else
@@ -65,7 +65,7 @@ public class ScreenEdge : MonoBehaviour
 		Rigidbody2D component = coll.gameObject.GetComponent<Rigidbody2D>();
 		if (component.velocity.y == 0f && coll.gameObject.transform.position.y < 0f)
 		{
-			component.velocity = new Vector2(component.velocity.x, -0.8f).normalized * 18f;
+			component.velocity = new Vector2(component.velocity.x, Configration.BulletSpeedOffset).normalized * Configration.BulletSpeed;
 		}
 	}
 }

@@ -137,22 +137,22 @@ public class ShareUtils
 
 	public static void setIsFirstPlay (bool isFirst)
 	{
-		PlayerPrefs.SetInt (PREF_KEY_FIRST_PLAY, isFirst ? 1 : 0);
+		PlayerPrefs.SetInt (PREF_KEY_FIRST_PLAY, isFirst ? YES : NO);
 	}
 
 	public static bool isFirstPlay ()
 	{
-		return PlayerPrefs.GetInt (PREF_KEY_FIRST_PLAY, 1) == 1 ? true : false;
+		return PlayerPrefs.GetInt (PREF_KEY_FIRST_PLAY, YES) == YES ? true : false;
 	}
 
 	public static void setRated ()
 	{
-		PlayerPrefs.SetInt (PREF_KEY_RATEED, 1);
+		PlayerPrefs.SetInt (PREF_KEY_RATEED, YES);
 	}
 
 	public static bool isRated ()
 	{
-		return PlayerPrefs.GetInt (PREF_KEY_RATEED, 0) == 1 ? true : false;
+		return PlayerPrefs.GetInt (PREF_KEY_RATEED, NO) == YES ? true : false;
 	}
 
 }

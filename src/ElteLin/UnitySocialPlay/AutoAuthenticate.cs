@@ -30,7 +30,7 @@ namespace ElteLin.UnitySocialPlay
 
 		private string GetPlayerPref()
 		{
-			return string.Format("SocialPlay.AutoAuthenticateBlocked.{0}", this.platform.PlatformKey());
+			return string.Format(PlayerPrefFormat, this.platform.PlatformKey());
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace ElteLin.UnitySocialPlay
 
 		public string PlatformKey()
 		{
-			return "GooglePlayGames";
+			return Key;
 		}
 
 		public void Authenticate()
@@ -74,7 +74,7 @@ namespace ElteLin.UnitySocialPlay
 
 		public void UnlockAchievement(string achievementId)
 		{
-			Social.ReportProgress(achievementId, 100.0, this.emptyHandler);
+			Social.ReportProgress(achievementId, AchievementUnlocked, this.emptyHandler);
 		}
 
 		public void IncrementAchievement(string achievementId, int totalToUnlock, int totalValueAchieved, int stepsToIncrement)
