@@ -25,19 +25,19 @@ public abstract class BaseMenu
 
 	public void setIcon(string name, string pic)
 	{
-		GameObject gameObject = GameObject.Find(name);
-		if (gameObject != null)
+		GameObject btn = GameObject.Find(name);
+		if (btn != null)
 		{
-			gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>(pic);
+			btn.GetComponent<Image>().sprite = Resources.Load<Sprite>(pic);
 		}
 	}
 
 	public void setText(string name, string text)
 	{
-		GameObject gameObject = GameObject.Find(name + "/Text");
-		if (gameObject != null)
+		GameObject textObject = GameObject.Find(name + "/Text");
+		if (textObject != null)
 		{
-			gameObject.GetComponent<Text>().text = text;
+			textObject.GetComponent<Text>().text = text;
 		}
 	}
 

@@ -37,7 +37,7 @@ public class Bullet : MonoBehaviour
 			if (this.gameObject.transform.position.Equals (shootPos)) {
 				Debug.Log ("bullet Update to shootpos: " + this.gameObject.GetInstanceID ());
 				movingToShootPos = false;
-				Cannon.Instance.InCreaseFinishedBall ();
+				Cannon.Instance.IncreaseFinishedBall ();
 				ObjectPool.Instance.Recycle (this.gameObject);
 			}
 		}
@@ -83,17 +83,17 @@ public class Bullet : MonoBehaviour
 		return inWormHole;
 	}
 
-	public bool IsLastCollisdeWithEdge ()
+	public bool IsLastCollideWithEdge ()
 	{
 		return !LastEdgeCollisionPos.Equals (Vector3.zero);
 	}
 
-	public void clearLastCollisdeWithEdge ()
+	public void clearLastCollideWithEdge ()
 	{
 		LastEdgeCollisionPos = Vector3.zero;
 	}
 
-	public void clearLastCollisdeWithWormHole ()
+	public void clearLastCollideWithWormHole ()
 	{
 		EnterWormHoleTimes = 0;
 	}

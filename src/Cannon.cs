@@ -47,11 +47,11 @@ public class Cannon : MonoBehaviour
 		instance = this;
 		touchUtil = new TouchUtils ();
 		bulletCount = 1;
-		Vector3 sceeenSize = GameInfo.Instance.getScreenEdgeInWorld ();
-		float _y = -sceeenSize.y + CellsManager.GetMarginBottom ();
+		Vector3 screenSize = GameInfo.Instance.getScreenEdgeInWorld ();
+		float _y = -screenSize.y + CellsManager.GetMarginBottom ();
 		shootPos = new Vector3 (0, _y + BulletPref.transform.GetComponent<CircleCollider2D> ().radius + (BulletPref.transform.GetComponent<CircleCollider2D> ().radius / 2), 0);
 		Debug.Log ("=====CANNON======_y " + _y + "shootPos: " + shootPos);
-		firstBullet = ObjectPool.Instance.Spwan (BulletPref, shootPos, Quaternion.identity);
+		firstBullet = ObjectPool.Instance.Spawn (BulletPref, shootPos, Quaternion.identity);
 	}
 
 	// Use this for initialization
@@ -171,7 +171,7 @@ public class Cannon : MonoBehaviour
 		if (!shootted && !GameManager.Instance.IsGameOver ()) {
 
 			if (!firstBullet.activeSelf) {
-				firstBullet = ObjectPool.Instance.Spwan (BulletPref, shootPos, Quaternion.identity);
+				firstBullet = ObjectPool.Instance.Spawn (BulletPref, shootPos, Quaternion.identity);
 			}
 			Vector2 direction = (endPos - (Vector2)shootPos).normalized;
 			Vector2 _velocity = direction * Configration.BulletSpeed;
@@ -191,7 +191,7 @@ public class Cannon : MonoBehaviour
 		RefreshUI ();
 		if (remainBallToShoot > 0) {
 			StartCoroutine (DelayToInvoke.DelayFixedupdateInvokeDo (delegate {
-				ObjectPool.Instance.Spwan (BulletPref, shootPos, Quaternion.identity).GetComponent<Bullet> ().Shoot (velocity);
+				ObjectPool.Instance.Spawn (BulletPref, shootPos, Quaternion.identity).GetComponent<Bullet> ().Shoot (velocity);
 				Shoot (velocity, shootPos);
 			}, Configration.BulletShootDeta));
 		} else {
@@ -201,7 +201,7 @@ public class Cannon : MonoBehaviour
 		}
 	}
 
-	public int GetbulletCount ()
+	public int GetBulletCount ()
 	{
 		return bulletCount;
 	}
@@ -274,11 +274,11 @@ public class Cannon : MonoBehaviour
 	}
 
 
-	public void InCreaseFinishedBall ()
+	public void IncreaseFinishedBall ()
 	{
 		if (firstBallSetted) {
 			finishedBall++;
-			Debug.Log ("InCreaseFinishedBall" + finishedBall);
+			Debug.Log ("IncreaseFinishedBall" + finishedBall);
 			RefreshUI ();
 			checkFinishThisRound ();
 		}

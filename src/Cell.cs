@@ -87,7 +87,7 @@ public abstract class Cell : MonoBehaviour
         if (indexs.Count > 0 && RandomChance(chance))
         {
             int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
-            GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
+            GameObject go = ObjectPool.Instance.Spawn(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
             Cell newCell = go.GetComponent<Cell>();
             newCell.Init(0, index);
             cells[0][index] = newCell;

@@ -71,7 +71,7 @@ public class CellBlackHole : Cell
         Vector2 pos = emptyCells[UnityEngine.Random.Range(0, emptyCells.Count)];
         int row = (int)pos.x;
         int col = (int)pos.y;
-        GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(row, col), Quaternion.identity);
+        GameObject go = ObjectPool.Instance.Spawn(prefab, CellsManager.Instance.GetCellPosition(row, col), Quaternion.identity);
         CellBlackHole newCell = go.GetComponent<CellBlackHole>();
         newCell.Init(row, col, START_BLOOD);
         cells[row][col] = newCell;

@@ -42,8 +42,8 @@ public class CellBlock : Cell
             return;
         }
         // A block hit breaks the bullet's edge and worm hole loops.
-        bullet.clearLastCollisdeWithEdge();
-        bullet.clearLastCollisdeWithWormHole();
+        bullet.clearLastCollideWithEdge();
+        bullet.clearLastCollideWithWormHole();
         AudioManager.Instance.PlayCollision();
         OnCollideWithBullet();
     }
@@ -136,7 +136,7 @@ public class CellBlock : Cell
         {
             blood *= 2;
         }
-        GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, col), Quaternion.identity);
+        GameObject go = ObjectPool.Instance.Spawn(prefab, CellsManager.Instance.GetCellPosition(0, col), Quaternion.identity);
         CellBlock newCell = go.GetComponent<CellBlock>();
         newCell.Init(0, col, blood);
         cells[0][col] = newCell;

@@ -13,7 +13,7 @@ public class CellNewBullet : Cell
     protected override void OnCollideWithBullet()
     {
         AudioManager.Instance.PlayBulletAdd();
-        GameObject go = ObjectPool.Instance.Spwan(NewBulletPrefab, transform.position, Quaternion.identity);
+        GameObject go = ObjectPool.Instance.Spawn(NewBulletPrefab, transform.position, Quaternion.identity);
         go.GetComponent<NewBullet>().MoveToCannon();
         CellsManager.Instance.destroyCell(this);
     }

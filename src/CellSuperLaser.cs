@@ -90,7 +90,7 @@ public class CellSuperLaser : Cell
         {
             rotation.eulerAngles = new Vector3(0, 0, 90);
         }
-        ObjectPool.Instance.Spwan(particle, transform.position, rotation);
+        ObjectPool.Instance.Spawn(particle, transform.position, rotation);
         if (isHorizontal == true)
         {
             // Only CellBlock cells lose blood; other cell types in the line are left alone.
@@ -135,7 +135,7 @@ public class CellSuperLaser : Cell
             if (Configration.GenerateChanceSuperLaser != 0 && UnityEngine.Random.Range(1, (int)(1 / Configration.GenerateChanceSuperLaser) + 1) == 1)
             {
                 int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
-                GameObject go = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
+                GameObject go = ObjectPool.Instance.Spawn(prefab, CellsManager.Instance.GetCellPosition(0, index), Quaternion.identity);
                 CellSuperLaser newCell = go.GetComponent<CellSuperLaser>();
                 // Range(1, 3) yields 1 or 2, so horizontal and vertical are equally likely.
                 newCell.Init(0, index, (UnityEngine.Random.Range(1, 3)) == 1);

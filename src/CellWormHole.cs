@@ -135,7 +135,7 @@ public class CellWormHole : Cell
 
                         int y1 = (int)emptyCells[index1][0].x;
                         int x1 = (int)emptyCells[index1][UnityEngine.Random.Range(0, emptyCells[index1].Count)].y;
-                        GameObject go1 = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(y1, x1), Quaternion.identity);
+                        GameObject go1 = ObjectPool.Instance.Spawn(prefab, CellsManager.Instance.GetCellPosition(y1, x1), Quaternion.identity);
                         CellWormHole newCell1 = go1.GetComponent<CellWormHole>();
                         newCell1.Init(y1, x1);
                         cells[y1][x1] = newCell1;
@@ -151,7 +151,7 @@ public class CellWormHole : Cell
                         Debug.Log("x2: " + y2);
                         int x2 = (int)emptyCells[index2][UnityEngine.Random.Range(0, emptyCells[index2].Count)].y;
                         Debug.Log("x2: " + y2 + " y2: " + x2);
-                        GameObject go2 = ObjectPool.Instance.Spwan(prefab, CellsManager.Instance.GetCellPosition(y2, x2), Quaternion.identity);
+                        GameObject go2 = ObjectPool.Instance.Spawn(prefab, CellsManager.Instance.GetCellPosition(y2, x2), Quaternion.identity);
                         CellWormHole newCell2 = go2.GetComponent<CellWormHole>();
                         newCell2.Init(y2, x2);
                         cells[y2][x2] = newCell2;

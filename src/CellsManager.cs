@@ -103,7 +103,7 @@ public class CellsManager
 		GenerateNewRow();
 		MoveCellsDown();
 		//等待块移动完成后再执行下一步 生成一些随机的撞击技能单元，例如黑洞之类的
-		GameManager.Instance.delayToExcute(() => {
+		GameManager.Instance.delayToExecute(() => {
 			CellBlackHole.generateNewCell(prefabCellBlackHole, cells);
 			CellWormHole.generateNewCell(prefabCellWormHole, cells);
 
@@ -314,7 +314,7 @@ public class CellsManager
 
 		for (int i = 0; i < blackHoles.Count; i++) {
 			var blackHole = blackHoles[i];
-			GameObject go = ObjectPool.Instance.Spwan(prefabCellBlackHole, CellsManager.Instance.GetCellPosition(blackHole.Row, blackHole.Col), Quaternion.identity);
+			GameObject go = ObjectPool.Instance.Spawn(prefabCellBlackHole, CellsManager.Instance.GetCellPosition(blackHole.Row, blackHole.Col), Quaternion.identity);
 			CellBlackHole cell = go.GetComponent<CellBlackHole>();
 			//cell load from blood
 			cell.Init(blackHole.Row, blackHole.Col, blackHole.Blood);
@@ -324,7 +324,7 @@ public class CellsManager
 
 		for (int i = 0; i < blocks.Count; i++) {
 			var block = blocks[i];
-			GameObject go = ObjectPool.Instance.Spwan(prefabCellBlock, CellsManager.Instance.GetCellPosition(block.Row, block.Col), Quaternion.identity);
+			GameObject go = ObjectPool.Instance.Spawn(prefabCellBlock, CellsManager.Instance.GetCellPosition(block.Row, block.Col), Quaternion.identity);
 			CellBlock cell = go.GetComponent<CellBlock>();
 			cell.Init(block.Row, block.Col, block.Blood);
 
@@ -333,7 +333,7 @@ public class CellsManager
 
 		for (int i = 0; i < booms.Count; i++) {
 			var boom = booms[i];
-			GameObject go = ObjectPool.Instance.Spwan(prefabCellBoom, CellsManager.Instance.GetCellPosition(boom.Row, boom.Col), Quaternion.identity);
+			GameObject go = ObjectPool.Instance.Spawn(prefabCellBoom, CellsManager.Instance.GetCellPosition(boom.Row, boom.Col), Quaternion.identity);
 			CellBoom cell = go.GetComponent<CellBoom>();
 			cell.Init(boom.Row, boom.Col);
 
@@ -342,7 +342,7 @@ public class CellsManager
 
 		for (int i = 0; i < newBullets.Count; i++) {
 			var newBullet = newBullets[i];
-			GameObject go = ObjectPool.Instance.Spwan(prefabCellNewBullet, CellsManager.Instance.GetCellPosition(newBullet.Row, newBullet.Col), Quaternion.identity);
+			GameObject go = ObjectPool.Instance.Spawn(prefabCellNewBullet, CellsManager.Instance.GetCellPosition(newBullet.Row, newBullet.Col), Quaternion.identity);
 			CellNewBullet cell = go.GetComponent<CellNewBullet>();
 			cell.Init(newBullet.Row, newBullet.Col);
 
@@ -351,7 +351,7 @@ public class CellsManager
 
 		for (int i = 0; i < newCoins.Count; i++) {
 			var newCoin = newCoins[i];
-			GameObject go = ObjectPool.Instance.Spwan(prefabCellNewCoin, CellsManager.Instance.GetCellPosition(newCoin.Row, newCoin.Col), Quaternion.identity);
+			GameObject go = ObjectPool.Instance.Spawn(prefabCellNewCoin, CellsManager.Instance.GetCellPosition(newCoin.Row, newCoin.Col), Quaternion.identity);
 			CellNewCoin cell = go.GetComponent<CellNewCoin>();
 			cell.Init(newCoin.Row, newCoin.Col);
 
@@ -360,7 +360,7 @@ public class CellsManager
 
 		for (int i = 0; i < superLaser.Count; i++) {
 			var superLaserInfo = superLaser[i];
-			GameObject go = ObjectPool.Instance.Spwan(prefabCellSuperLaser, CellsManager.Instance.GetCellPosition(superLaserInfo.Row, superLaserInfo.Col), Quaternion.identity);
+			GameObject go = ObjectPool.Instance.Spawn(prefabCellSuperLaser, CellsManager.Instance.GetCellPosition(superLaserInfo.Row, superLaserInfo.Col), Quaternion.identity);
 			CellSuperLaser cell = go.GetComponent<CellSuperLaser>();
 			cell.Init(superLaserInfo.Row, superLaserInfo.Col, superLaserInfo.IsHorizontal);
 
@@ -369,14 +369,14 @@ public class CellsManager
 
 		if (wormHoles.Count == 2) {
 			var wormHoleA = wormHoles[0];
-			GameObject goA = ObjectPool.Instance.Spwan(prefabCellWormHole, CellsManager.Instance.GetCellPosition(wormHoleA.Row, wormHoleA.Col), Quaternion.identity);
+			GameObject goA = ObjectPool.Instance.Spawn(prefabCellWormHole, CellsManager.Instance.GetCellPosition(wormHoleA.Row, wormHoleA.Col), Quaternion.identity);
 			CellWormHole cellA = goA.GetComponent<CellWormHole>();
 			cellA.Init(wormHoleA.Row, wormHoleA.Col);
 
 			cells[wormHoleA.Row][wormHoleA.Col] = cellA;
 
 			var wormHoleB = wormHoles[1];
-			GameObject goB = ObjectPool.Instance.Spwan(prefabCellWormHole, CellsManager.Instance.GetCellPosition(wormHoleB.Row, wormHoleB.Col), Quaternion.identity);
+			GameObject goB = ObjectPool.Instance.Spawn(prefabCellWormHole, CellsManager.Instance.GetCellPosition(wormHoleB.Row, wormHoleB.Col), Quaternion.identity);
 			CellWormHole cellB = goB.GetComponent<CellWormHole>();
 			cellB.Init(wormHoleB.Row, wormHoleB.Col);
 

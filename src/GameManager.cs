@@ -71,7 +71,7 @@ public class GameManager : BaseBehaviour
 		if (eventName == "onADReward") {
 			if(clickReward) {
 				clickReward = false;
-				setTimeScaleNoraml();
+				setTimeScaleNormal();
 				PlayerPrefs.SetInt(PREF_KEY_GAMEOVER, GAME_NOT_OVER);
 				CellsManager.Instance.ResetProgress();
 				SceneManager.LoadScene("scence1");
@@ -158,7 +158,7 @@ public class GameManager : BaseBehaviour
 	 */
 	public void LoadNextLevel()
 	{
-		setTimeScaleNoraml();
+		setTimeScaleNormal();
 		dismissSpeedUp();
 		Umeng.GA.FinishLevel(CurrentRound + "");
 		CurrentRound++;
@@ -193,7 +193,7 @@ public class GameManager : BaseBehaviour
 
 		dismissSpeedUp();
 		
-		setTimeScaleNoraml();
+		setTimeScaleNormal();
 		
 		isGameOver = true;
 		
@@ -240,7 +240,7 @@ public class GameManager : BaseBehaviour
 		ProgressGame progress = new ProgressGame ();
 
 		progress.shootPos = Cannon.Instance.GetShootPos ();
-		progress.bulletCount = Cannon.Instance.GetbulletCount ();
+		progress.bulletCount = Cannon.Instance.GetBulletCount ();
 
 		progress.currentLevel = CurrentRound;//持久化当前关卡
 
@@ -276,7 +276,7 @@ public class GameManager : BaseBehaviour
 		isSpeedUp = true;
 	}
 	
-	public void setTimeScaleNoraml() {
+	public void setTimeScaleNormal() {
 		Time.timeScale = 1;
 		
 		isSpeedUp = false;
@@ -308,7 +308,7 @@ public class GameManager : BaseBehaviour
 				if (isSpeedUp) {
 					speedup();
 				} else {
-					setTimeScaleNoraml();
+					setTimeScaleNormal();
 				}
 					
 					menuPause.hide();
@@ -320,7 +320,7 @@ public class GameManager : BaseBehaviour
 
 				Umeng.Analytics.Event("22");
 				
-				setTimeScaleNoraml();
+				setTimeScaleNormal();
 				PlayerPrefs.SetInt(PREF_KEY_GAMEOVER, GAME_OVER);
 				SceneManager.LoadScene("scence1");
 
@@ -332,7 +332,7 @@ public class GameManager : BaseBehaviour
 				Umeng.Analytics.Event("23");
 				
 
-				setTimeScaleNoraml();
+				setTimeScaleNormal();
 				SceneManager.LoadScene("Home");
 				break;
 		}
@@ -346,7 +346,7 @@ public class GameManager : BaseBehaviour
 
 				Umeng.Analytics.Event("31");
 
-				setTimeScaleNoraml();
+				setTimeScaleNormal();
 				SceneManager.LoadScene("scence1");
 
 				break;
@@ -356,7 +356,7 @@ public class GameManager : BaseBehaviour
 
 				Umeng.Analytics.Event("33");
 
-				setTimeScaleNoraml();
+				setTimeScaleNormal();
 				SceneManager.LoadScene("Home");
 				break;
 
@@ -373,7 +373,7 @@ public class GameManager : BaseBehaviour
 		}
 	}
 
-	public void delayToExcute(System.Action action, float delaySeconds)
+	public void delayToExecute(System.Action action, float delaySeconds)
 	{
 		StartCoroutine (DelayToInvoke.DelayToInvokeDo (action, delaySeconds));
 	}

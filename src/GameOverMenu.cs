@@ -92,13 +92,13 @@ public class GameOverMenu : BaseMenu
 	private string getShareFilePath(string originPath)
 	{
 		Texture2D texture2D = Resources.Load<Texture2D>(originPath);
-		string text = Application.persistentDataPath + "/share.jpg";
-		if (!File.Exists(text))
+		string path = Application.persistentDataPath + "/share.jpg";
+		if (!File.Exists(path))
 		{
 			byte[] bytes = texture2D.EncodeToJPG();
-			File.WriteAllBytes(text, bytes);
+			File.WriteAllBytes(path, bytes);
 		}
-		return text;
+		return path;
 	}
 
 	public void SetRound()

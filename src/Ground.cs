@@ -16,16 +16,16 @@ public class Ground : MonoBehaviour
 	void Awake ()
 	{
 		instance = this;
-		Vector3 sceeenSize = GameInfo.Instance.getScreenEdgeInWorld ();
-		float _y = -sceeenSize.y + CellsManager.GetMarginBottom ();
+		Vector3 screenSize = GameInfo.Instance.getScreenEdgeInWorld ();
+		float _y = -screenSize.y + CellsManager.GetMarginBottom ();
 
 		Debug.Log ("=====GROUND======:" + _y);
 
 		EdgeCollider2D ec2d = this.gameObject.AddComponent<EdgeCollider2D> ();
 		Vector2[] vecs = new Vector2[2];
 
-		vecs [0] = new Vector2 (-(sceeenSize.x + (sceeenSize.x / 3)), _y);
-		vecs [1] = new Vector2 ((sceeenSize.x + (sceeenSize.x / 3)), _y);
+		vecs [0] = new Vector2 (-(screenSize.x + (screenSize.x / 3)), _y);
+		vecs [1] = new Vector2 ((screenSize.x + (screenSize.x / 3)), _y);
 
 		ec2d.points = vecs;
 
@@ -53,7 +53,7 @@ public class Ground : MonoBehaviour
 		if (!firstGroundBall) {			
 			firstGroundBall = true;
 			Cannon.Instance.SetFirstBall (coll.gameObject);
-			Cannon.Instance.InCreaseFinishedBall ();
+			Cannon.Instance.IncreaseFinishedBall ();
 		} else {
 			coll.gameObject.GetComponent<Bullet> ().moveToShootPos (Cannon.Instance.GetShootPos ());
 		}

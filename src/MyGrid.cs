@@ -20,8 +20,8 @@ public class MyGrid : GridLayoutGroup
 	{
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
-			GameObject gameObject = base.transform.Find((i + 1).ToString()).gameObject;
-			gameObject.GetComponent<BtnItem>().setSelected(selected.Contains(i));
+			GameObject child = base.transform.Find((i + 1).ToString()).gameObject;
+			child.GetComponent<BtnItem>().setSelected(selected.Contains(i));
 		}
 	}
 
@@ -30,8 +30,8 @@ public class MyGrid : GridLayoutGroup
 		List<int> list = new List<int>();
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
-			GameObject gameObject = base.transform.Find((i + 1).ToString()).gameObject;
-			if (gameObject.GetComponent<BtnItem>().isSelected())
+			GameObject child = base.transform.Find((i + 1).ToString()).gameObject;
+			if (child.GetComponent<BtnItem>().isSelected())
 			{
 				list.Add(i);
 			}
@@ -46,36 +46,36 @@ public class MyGrid : GridLayoutGroup
 		{
 			for (int i = base.gameObject.transform.childCount; i < value.Length; i++)
 			{
-				GameObject gameObject = this.CreateChild(i);
-				gameObject.AddComponent(typeof(T));
+				GameObject child = this.CreateChild(i);
+				child.AddComponent(typeof(T));
 			}
 		}
 		for (int j = 0; j < value.Length; j++)
 		{
-			GameObject gameObject = base.transform.Find((j + 1).ToString()).gameObject;
-			BaseItem baseItem = gameObject.GetComponent(typeof(T)) as BaseItem;
-			gameObject.SetActive(true);
+			GameObject child = base.transform.Find((j + 1).ToString()).gameObject;
+			BaseItem baseItem = child.GetComponent(typeof(T)) as BaseItem;
+			child.SetActive(true);
 			baseItem.setData(value[j]);
 		}
 	}
 
 	private GameObject CreateChild(int index)
 	{
-		GameObject gameObject = GameObject.Instantiate(this.itemPrefab);
-		gameObject.name = (index + 1).ToString();
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.SetActive(false);
-		return gameObject;
+		GameObject child = GameObject.Instantiate(this.itemPrefab);
+		child.name = (index + 1).ToString();
+		child.transform.parent = base.gameObject.transform;
+		child.transform.localScale = new Vector3(1f, 1f, 1f);
+		child.transform.localPosition = new Vector3(0f, 0f, 0f);
+		child.SetActive(false);
+		return child;
 	}
 
 	private void HideChild(GameObject go)
 	{
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
-			GameObject gameObject = go.transform.Find((i + 1).ToString()).gameObject;
-			gameObject.SetActive(false);
+			GameObject child = go.transform.Find((i + 1).ToString()).gameObject;
+			child.SetActive(false);
 		}
 	}
 }

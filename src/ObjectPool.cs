@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Stacks of inactive objects keyed by name. Spwan looks up prefab.name + "(Clone)", the name
+/// Stacks of inactive objects keyed by name. Spawn looks up prefab.name + "(Clone)", the name
 /// Instantiate gives copies, while Recycle uses obj.name, so renaming a spawned object sends it to
 /// another stack.
 /// </summary>
@@ -32,7 +32,7 @@ public class ObjectPool : MonoBehaviour
 
     Dictionary<string, Stack<GameObject>> poolDic = new Dictionary<string, Stack<GameObject>>();
 
-    public GameObject Spwan(GameObject prefab, Vector3 position, Quaternion rotation)
+    public GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation)
     {
         string key = prefab.name + "(Clone)";
 
@@ -46,7 +46,7 @@ public class ObjectPool : MonoBehaviour
             if (obj.active == true)
             {
                 Debug.Log("==============Already InUse==========");
-                obj = Spwan(prefab, position, rotation);
+                obj = Spawn(prefab, position, rotation);
             }
             else
             {

@@ -73,9 +73,9 @@ public class SettingsPage : MonoBehaviour
 	{
 		string language = MutiLanguage.getInstance().getLanguage();
 		this.LanguageText.text = language;
-		Sprite overrideSprite;
-		this.dicSprites.TryGetValue(language, out overrideSprite);
-		this.CountryImage.sprite = overrideSprite;
+		Sprite countrySprite;
+		this.dicSprites.TryGetValue(language, out countrySprite);
+		this.CountryImage.sprite = countrySprite;
 		this.SettingTitle.text = MutiLanguage.getInstance().GetValue("setting");
 		this.Producer.text = MutiLanguage.getInstance().GetValue("producer");
 		this.DevTeam.text = MutiLanguage.getInstance().GetValue("devtem");

@@ -27,7 +27,7 @@ public class ShareUtils
 	//是否只播放一次
 	private const string PREF_KEY_FIRST_PLAY = "first_play";
 
-	private const string PREF_KEY_RATEED = "rated";
+	private const string PREF_KEY_RATED = "rated";
 
 
 	public const int NO = 0;
@@ -147,12 +147,12 @@ public class ShareUtils
 
 	public static void setRated ()
 	{
-		PlayerPrefs.SetInt (PREF_KEY_RATEED, YES);
+		PlayerPrefs.SetInt (PREF_KEY_RATED, YES);
 	}
 
 	public static bool isRated ()
 	{
-		return PlayerPrefs.GetInt (PREF_KEY_RATEED, NO) == YES ? true : false;
+		return PlayerPrefs.GetInt (PREF_KEY_RATED, NO) == YES ? true : false;
 	}
 
 }

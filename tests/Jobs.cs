@@ -155,7 +155,7 @@ public class Jobs
 		G.Save(3, 1, "B3,3,50 C7,3 N6,3 O5,3 L4,3,h");
 		string o = G.Run("tap btn_music", "show", "tap btn_play", "wait 1") + G.Shoot();
 		Assert.Equal("m_music_off", G.Val(o, "btn_music"));
-		Assert.Equal((1, 2), (ShareUtils.getCoins(), Cannon.Instance.GetbulletCount()));
+		Assert.Equal((1, 2), (ShareUtils.getCoins(), Cannon.Instance.GetBulletCount()));
 		Assert.DoesNotContain("sound:", o);
 		Assert.Equal("m_music_off", G.Val(G.Run("tap btn_pause", "show"), "btn_music"));
 		o = G.Run("tap btn_music", "show", "tap btn_continue") + G.Shoot();
@@ -289,13 +289,13 @@ public class Jobs
 			o = G.Shoot() + G.Run("show");
 		});
 		foreach (string s in new[] { "Coin", "bulletAdd", "boom", "laser" }) Assert.Contains("sound: " + s, o);
-		Assert.Equal("3 1 2", G.Vals(o, "tv_round tv_coins") + " " + Cannon.Instance.GetbulletCount());
+		Assert.Equal("3 1 2", G.Vals(o, "tv_round tv_coins") + " " + Cannon.Instance.GetBulletCount());
 		Assert.Equal(new[] { "77", "77" }, G.Board(o).SelectMany(r => r).Where(c => c != "." && c != "3"));
 
 		G.Game(4, 1, "X5,3,3");
 		o = G.Shoot() + G.Run("show");
 		Assert.Equal("Game Over", G.Val(o, "tv_game_over_title"));
-		Assert.Equal((4, 0), (GameManager.Instance.CurrentRound, Cannon.Instance.GetbulletCount()));
+		Assert.Equal((4, 0), (GameManager.Instance.CurrentRound, Cannon.Instance.GetBulletCount()));
 
 		G.Game(12, 1, "W7,3 W2,0");
 		Transform bullet = G.Bullets()[0].transform;
@@ -397,7 +397,7 @@ public class Jobs
 		G.Run("tap btn_pause", "tap btn_home", "wait 1", "tap btn_play", "wait 1");
 		Assert.Equal(pos, Cannon.Instance.GetShootPos());
 		Assert.Equal(pos, Cannon.Instance.transform.position);
-		Assert.Equal((5, 2), (GameManager.Instance.CurrentRound, Cannon.Instance.GetbulletCount()));
+		Assert.Equal((5, 2), (GameManager.Instance.CurrentRound, Cannon.Instance.GetBulletCount()));
 		Assert.Equal(board, G.Rows(G.Run("show")));
 	}
 

@@ -237,7 +237,7 @@ public class Rules
 		G.Game(2, 1, "");
 		GameObject prefab = GameManager.Instance.CellNewCoinPrefab;
 		ObjectPool pool = ObjectPool.Instance;
-		GameObject Spawn(float x) { return pool.Spwan(prefab, new Vector3(x, 1, 0), Quaternion.identity); }
+		GameObject Spawn(float x) { return pool.Spawn(prefab, new Vector3(x, 1, 0), Quaternion.identity); }
 		GameObject a = Spawn(1), b = Spawn(2);
 		Assert.NotSame(a, b);
 		Assert.True(a.activeSelf && a.transform.position == new Vector3(1, 1, 0));
