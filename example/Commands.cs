@@ -1,5 +1,5 @@
 // The host that stands in for the Unity editor's scenes and prefabs and the player's frame loop:
-// the commands (DESIGN.md section 5). Each one is what the player's finger, the device or the
+// the commands. Each one is what the player's finger, the device or the
 // clock would do, followed by the frames that let the game see it; output goes to Console.Out.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// One test a job of JOBS.md (J1-J24), through the host's scenes and commands.
+// One test a job of the game, through the host's scenes and commands.
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +20,7 @@ public class Jobs
 	static readonly string NoWorms = G.Remote(G.Config("WormHole=0"));
 
 	[Fact]
-	public void J01_StartShowsHomeMenuAndStartsServicesOnce()
+	public void StartShowsHomeMenuAndStartsServicesOnce()
 	{
 		string dir = G.Dir();
 		var (o, e) = G.Proc(dir, "show|wait 1|show|wait 0.5|tap btn_play|wait 1|tap btn_pause|tap btn_home|wait 2|show");
@@ -36,7 +36,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J02_PlayOpensNewGame()
+	public void PlayOpensNewGame()
 	{
 		G.Start();
 		G.Save(7, 3, "B7,6,9 B3,3,9");
@@ -49,7 +49,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J03_GuideDotsSwapAndClose()
+	public void GuideDotsSwapAndClose()
 	{
 		G.Start();
 		string o = G.Run("tap btn_guide", "show");
@@ -62,7 +62,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J04_ShopBuysAndSelects()
+	public void ShopBuysAndSelects()
 	{
 		G.Start();
 		ShareUtils.setCoins(250);
@@ -86,7 +86,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J05_LeaderboardShowsAndGetsTheRound()
+	public void LeaderboardShowsAndGetsTheRound()
 	{
 		G.Start();
 		Assert.Contains("leaderboard LEADERBOARD_ID_PLACEHOLDER:", G.Run("tap btn_range"));
@@ -99,7 +99,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J06_RateOpensStoreAndCommentAsksFromRound20()
+	public void RateOpensStoreAndCommentAsksFromRound20()
 	{
 		const string url = "open url: https://play.google.com/store/apps/details?id=";
 		string dir = G.Dir();
@@ -126,7 +126,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J07_SettingsSwitchLanguage()
+	public void SettingsSwitchLanguage()
 	{
 		G.Start();
 		try
@@ -149,7 +149,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J08_MusicButtonTurnsSoundsOffAndOn()
+	public void MusicButtonTurnsSoundsOffAndOn()
 	{
 		G.Start();
 		G.Save(3, 1, "B3,3,50 C7,3 N6,3 O5,3 L4,3,h");
@@ -165,7 +165,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J09_NoAdsAndCoinPurchases() => G.WithAds(() =>
+	public void NoAdsAndCoinPurchases() => G.WithAds(() =>
 	{
 		G.Start();
 		string o = G.Run("tap btn_no_ads", "show");
@@ -182,7 +182,7 @@ public class Jobs
 	});
 
 	[Fact]
-	public void J10_NewGameStartsRoundOne()
+	public void NewGameStartsRoundOne()
 	{
 		G.Start();
 		ShareUtils.setCoins(7);
@@ -201,7 +201,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J11_DragAimsAndReleaseFires()
+	public void DragAimsAndReleaseFires()
 	{
 		G.Game(2, 3, "B0,0,9");
 		LineRenderer line = Cannon.Instance.GetComponent<LineRenderer>();
@@ -234,7 +234,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J12_BulletsBounceAndBlocksLoseBlood()
+	public void BulletsBounceAndBlocksLoseBlood()
 	{
 		G.Game(2, 1, "");
 		Rigidbody2D body = G.Bullets()[0].GetComponent<Rigidbody2D>();
@@ -259,7 +259,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J13_RoundEndMovesCannonAndBoard()
+	public void RoundEndMovesCannonAndBoard()
 	{
 		G.Game(3, 3, "B5,0,40");
 		ShareUtils.setBestRound(3);
@@ -280,7 +280,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J14_SpecialCells()
+	public void SpecialCells()
 	{
 		string o = "";
 		G.Chances("A", () =>
@@ -305,7 +305,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J15_SpeedUpShowsAfter4sAndRuns4x()
+	public void SpeedUpShowsAfter4sAndRuns4x()
 	{
 		G.Game(2, 40, "B0,0,9");
 		Assert.DoesNotContain("btn_speedup", G.Buttons(G.Run("drag 540 900 540 500", "wait 3.5", "show")));
@@ -317,7 +317,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J16_PauseContinueRestartHome()
+	public void PauseContinueRestartHome()
 	{
 		G.Game(5, 40, "B0,0,9");
 		string o = G.Run("drag 540 900 540 500", "wait 4.2", "tap btn_speedup", "tap btn_pause", "show");
@@ -338,7 +338,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J17_GameOverThenContinueRestartHome()
+	public void GameOverThenContinueRestartHome()
 	{
 		G.Game(8, 1, "B1,0,9 B2,6,9 C2,2 B5,1,9 B7,6,99");
 		string o = G.Shoot() + G.Run("show");
@@ -360,7 +360,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J18_ShareWritesImageOnceInLanguage()
+	public void ShareWritesImageOnceInLanguage()
 	{
 		string jpg = Path.Combine(G.Data, "share.jpg");
 		File.Delete(jpg);
@@ -381,7 +381,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J19_UnfinishedGameComesBack()
+	public void UnfinishedGameComesBack()
 	{
 		string dir = G.Dir();
 		var (o1, e1) = G.Proc(dir, "tap btn_play|wait 1|drag 540 900 700 500|wait 8|show");
@@ -402,7 +402,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public async Task J20_BackAfter60sShowsInterstitial()
+	public async Task BackAfter60sShowsInterstitial()
 	{
 		var all = new[] { "background 61", "tap btn_play|wait 1|background 61", "tap btn_play|wait 1|background 5" }
 			.Select(c => Task.Run(() => G.Proc(G.Dir(), c))).ToArray();
@@ -414,7 +414,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public async Task J21_RemoteSettingsSetChancesWormRoundAndAdIds()
+	public async Task RemoteSettingsSetChancesWormRoundAndAdIds()
 	{
 		string worm = G.Dir(), ads = G.Dir();
 		G.PrefsTo(worm, () => G.Save(1, 1, "B5,6,999"));
@@ -440,7 +440,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public async Task J22_TextsInSavedElseDeviceLanguage()
+	public async Task TextsInSavedElseDeviceLanguage()
 	{
 		string saved = G.Dir();
 		G.PrefsTo(saved, () => PlayerPrefs.SetString("key_language", "German"));
@@ -450,7 +450,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J23_AnalyticsInPlayerLog()
+	public void AnalyticsInPlayerLog()
 	{
 		G.Start();
 		G.Save(4, 1, "B6,6,99");
@@ -479,7 +479,7 @@ public class Jobs
 	}
 
 	[Fact]
-	public void J24_SocialPlaySignInScoresAchievements()
+	public void SocialPlaySignInScoresAchievements()
 	{
 		SocialPlay sp = SocialPlay.instance;
 		G.Cap(() => sp.Authenticate());

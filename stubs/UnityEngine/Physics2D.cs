@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics (UnityEngine), own code: circle bodies moving among static edge,
-// box and circle colliders, with collision and trigger messages (DESIGN section 2).
+// box and circle colliders, with collision and trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
